@@ -3,7 +3,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using System;
 using LitJson;
-using DataTableNameSpace;
 
 /// <summary>
 /// Result screen shown after a run: counts each stat up from zero over m_LimitTime seconds, banks

@@ -21,6 +21,25 @@ public class iTweenMoveTo : MonoBehaviour
     {
         iTween.MoveTo(obj, iTween.Hash("y", pos, "time", time, "islocal", isLocal));
     }
+    /// <summary>
+    /// Moves at a pace rather than over a set time, so a move restarted nearer its target keeps its
+    /// pace. With isCompareCamPos, _speed is in screen heights per second, the distance taken on
+    /// screen through the main camera; otherwise it is in units per second.
+    /// </summary>
+    protected void MoveTo(GameObject obj, Vector3 pos, float _speed, bool isCompareCamPos, bool isLocal = true)
+    {
+        if (isCompareCamPos)
+        {
+            Transform tr = obj.transform;
+            Vector3 target = (isLocal && tr.parent != null) ? tr.parent.TransformPoint(pos) : pos;
+            float distance = Vector3.Distance(Camera.main.WorldToScreenPoint(tr.position), Camera.main.WorldToScreenPoint(target));
+            iTween.MoveTo(obj, iTween.Hash("position", pos, "time", distance / (_speed * Camera.main.pixelHeight), "islocal", isLocal));
+        }
+        else
+        {
+            iTween.MoveTo(obj, iTween.Hash("position", pos, "speed", _speed, "islocal", isLocal));
+        }
+    }
     protected void MoveToComplete(GameObject obj, Vector3 pos, float time, Action onComplete = null, bool isLocal = true)
     {
         iTween.MoveTo(obj, iTween.Hash("position", pos, "time", time, "islocal", isLocal, "oncomplete", "MoveComplete", "oncompletetarget", gameObject, "oncompleteparams", onComplete));
