@@ -164,10 +164,10 @@ public class CloudManager : MonoBehaviour
             && _data.Length > 0)
         {
             Debug.Log("Success");
-            // The parsed object replaces the held DataManager reference; AllWriteData is then
-            // called on the new instance so the loaded values take effect.
-            m_DataManager = m_DataManager.StringToData(m_DataManager.ByteToString(_data));
-            m_DataManager.AllWriteData();
+            // The parsed object writes the loaded values; the game's DataManager, which the panels
+            // hold too, then reloads them.
+            m_DataManager.StringToData(m_DataManager.ByteToString(_data)).AllWriteData();
+            m_DataManager.DataAllLoad();
 
             m_OptionPanel.SuccessCloud(m_IsSaving);
         }

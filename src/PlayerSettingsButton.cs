@@ -35,5 +35,7 @@ public class PlayerSettingsButton : MonoBehaviour {
     public void OnClickOpenThePlayerSettings() {
         m_DataManager.WritePlayerSettingsData((int)Define.Type.PlayerSettings, "isNew", "false");
         Utility.Activate(m_IsNew, false);
+        Utility.Activate(MainTitleUIManager.instance.GetPlayerSetting().gameObject, true);
+        MainTitleUIManager.instance.GetPlayerSetting().InitializePlayerSettings();
     }
 }

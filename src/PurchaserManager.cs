@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 
 /// <summary>
-/// In-app purchases through the store: it offers the shop's cash rows and credits a paid one's coins.
+/// In-app purchases through the store: it offers the shop's cash rows and credits a paid one's coins or gems.
 /// </summary>
 public class PurchaserManager : MonoBehaviour, IStoreListener
 {
@@ -48,7 +48,7 @@ public class PurchaserManager : MonoBehaviour, IStoreListener
 
     /// <summary>
     /// Only a paid purchase arrives here. The coin packs give what BuyResources gives for them:
-    /// resources row 4 gives 5000 coins and row 5 gives 50000.
+    /// resources row 4 gives 5000 coins and row 5 gives 50000; row 6 is the gem pack of 100.
     /// </summary>
     public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e)
     {
@@ -70,8 +70,12 @@ public class PurchaserManager : MonoBehaviour, IStoreListener
                 case 5:
                     m_DataManager.CoinPurchaseSuccess(50000);
                     break;
+                case 6:
+                    m_DataManager.DiaPurchaseSuccess(100);
+                    break;
             }
             MainTitleUIManager.AllDataUpdate();
+            break;
         }
         return PurchaseProcessingResult.Complete;
     }
