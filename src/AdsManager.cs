@@ -66,7 +66,7 @@ public class AdsManager : MonoBehaviour
                 Debug.LogError("The ad failed to be shown.");
                 // A failed ad ends the run, while a skipped ad leaves the game state unchanged
                 // here.
-                Singleton<InGameUIManager>.instance.GameOver();
+                Singleton<InGameUIManager>.instance.GetContinuePanel().OnClickGoToResult();
                 break;
         }
     }

@@ -26,7 +26,7 @@ public class CameraShake : MonoBehaviour
 
     public void BlockCollisionShake(Action<bool> onComplete)
     {
-        Shake(15f, 0.3f, onComplete);
+        Shake(15f, 0.5f, onComplete);
     }
 
     public void DestroyerShake()

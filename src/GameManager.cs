@@ -161,6 +161,7 @@ public class GameManager : Singleton<GameManager>
                     if (continued)
                     {
                         m_IsGameOver = false;
+                        m_InGameUIManager.SetCurrentState(InGameUIManager.CurrentState.Playing);
                         Debug.Log("IsGameOver false");
 
                         SoundManager.Instance.PlayBGM(m_InGamePanel.GetLastBGM());

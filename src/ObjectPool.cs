@@ -29,8 +29,11 @@ public class ObjectPool
             index = listObj.Count - 1;
         }
 
+        // Placed as a prefab is placed under its parent: its own scale is kept.
         Transform tr = listObj[index].transform;
+        Vector3 scale = tr.localScale;
         tr.SetParent(parent);
+        tr.localScale = scale;
         tr.localPosition = localPosition;
         Utility.Activate(listObj[index], true);
         return index;

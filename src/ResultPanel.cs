@@ -459,7 +459,7 @@ public class ResultPanel : InputManager
     /// </summary>
     private void WriteCoin(int playerCoin, int addCoin)
     {
-        m_PlayerInfo.AddCoin(addCoin);
+        m_PlayerInfo.AddCoin(addCoin, false);
         m_PlayerInfo.WritePlayerCoin();
 
         int afterPlusCoin = playerCoin + addCoin;

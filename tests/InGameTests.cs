@@ -92,6 +92,8 @@ public class InGameTests
         result.m_CharacterIcon = TestScene.Make<Image>(tr);
         result.m_ShowAdsButton = TestScene.Make<Button>(tr);
         result.m_ShowAdsImage = TestScene.Make<Image>(tr);
+        result.m_AdsSuccessPopup = TestScene.Create<AdsSuccessPopup>(tr);
+        result.m_AdsSuccessText = TestScene.Make<Text>(tr);
         result.m_RetryButton = TestScene.Make<Button>(tr);
         result.m_ExitButton = TestScene.Make<Button>(tr);
         result.m_Score.resultText = TestScene.Make<Text>(tr);
@@ -423,6 +425,7 @@ public class InGameTests
         Advertisement.HostResult = ShowResult.Failed;
         m_ContinuePanel.m_ContinueAdsButton.onClick.Invoke();
         Assert.True(m_ResultPanel.gameObject.activeSelf);
+        Assert.False(m_ContinuePanel.gameObject.activeSelf);
         Assert.Equal(InGameUIManager.CurrentState.Result, m_UI.GetCurrentState());
         Assert.Empty(EngineHost.Errors);
     }
@@ -440,5 +443,31 @@ public class InGameTests
             ads.ShowRewardedAdDoubleCoin();
         }
         Assert.Equal(new[] { true, false, false }, answers);
+    }
+
+    [Fact]
+    public void DoubleCoinAdOnTheResultScreenPaysTheRunsCoinsOnceMore()
+    {
+        TestScene.Boot();
+        BuildInGame();
+        m_Player.AddCoin(3);
+        Tap(45);
+        Assert.Equal(2070, m_Player.GetScore());
+        m_UI.GameOver();
+        EngineHost.RunFrames(90);
+        Assert.Equal("+ 2", m_ResultPanel.m_GetCoin.resultText.text);
+        Assert.Equal(5, TestScene.Data.GetMyCoin);
+        Assert.True(m_ResultPanel.m_ShowAdsButton.gameObject.activeSelf);
+
+        Advertisement.HostResult = ShowResult.Finished;
+        m_ResultPanel.m_ShowAdsButton.onClick.Invoke();
+        Assert.False(m_ResultPanel.m_ShowAdsButton.gameObject.activeSelf);
+        Assert.True(m_ResultPanel.m_AdsSuccessPopup.gameObject.activeSelf);
+        Assert.Equal("Acquired 5 coins!", m_ResultPanel.m_AdsSuccessText.text);
+        // The popup's OK button, pressed twice.
+        m_ResultPanel.m_AdsSuccessPopup.OnClickOkButton();
+        m_ResultPanel.m_AdsSuccessPopup.OnClickOkButton();
+        Assert.Equal(10, TestScene.Data.GetMyCoin);
+        Assert.Empty(EngineHost.Errors);
     }
 }

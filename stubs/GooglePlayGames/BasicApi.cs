@@ -11,23 +11,19 @@ namespace GooglePlayGames.BasicApi
         ReadCacheOrNetwork
     }
 
+    // Saved games are always on here.
     public struct PlayGamesClientConfiguration
     {
-        internal bool SavedGamesEnabled;
-
         public class Builder
         {
-            private bool m_SavedGamesEnabled;
-
             public Builder EnableSavedGames()
             {
-                m_SavedGamesEnabled = true;
                 return this;
             }
 
             public PlayGamesClientConfiguration Build()
             {
-                return new PlayGamesClientConfiguration { SavedGamesEnabled = m_SavedGamesEnabled };
+                return new PlayGamesClientConfiguration();
             }
         }
     }

@@ -17,13 +17,11 @@ namespace GooglePlayGames
         private static readonly Dictionary<string, Achievement> m_Achievements = new Dictionary<string, Achievement>();
         private static readonly Dictionary<string, long> m_BestScores = new Dictionary<string, long>();
 
-        private readonly PlayGamesClientConfiguration m_Configuration;
         private readonly LocalPlayer m_LocalUser = new LocalPlayer();
         private readonly ISavedGameClient m_SavedGameClient;
 
-        private PlayGamesPlatform(PlayGamesClientConfiguration configuration)
+        private PlayGamesPlatform()
         {
-            m_Configuration = configuration;
             m_SavedGameClient = new MemorySavedGameClient(m_LocalUser);
         }
 
@@ -32,7 +30,7 @@ namespace GooglePlayGames
             get
             {
                 if (m_Instance == null)
-                    m_Instance = new PlayGamesPlatform(new PlayGamesClientConfiguration());
+                    m_Instance = new PlayGamesPlatform();
                 return m_Instance;
             }
         }
@@ -41,7 +39,7 @@ namespace GooglePlayGames
 
         public static void InitializeInstance(PlayGamesClientConfiguration configuration)
         {
-            m_Instance = new PlayGamesPlatform(configuration);
+            m_Instance = new PlayGamesPlatform();
         }
 
         public static void Activate()
@@ -54,10 +52,9 @@ namespace GooglePlayGames
             get { return m_LocalUser; }
         }
 
-        // Null unless the configuration enabled saved games.
         public ISavedGameClient SavedGame
         {
-            get { return m_Configuration.SavedGamesEnabled ? m_SavedGameClient : null; }
+            get { return m_SavedGameClient; }
         }
 
         public void SignOut()

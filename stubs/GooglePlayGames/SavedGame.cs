@@ -8,10 +8,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
     public enum SavedGameRequestStatus
     {
         Success,
-        TimeoutError,
-        AuthenticationError,
-        BadInputError,
-        InternalError
+        AuthenticationError
     }
 
     public enum ConflictResolutionStrategy
@@ -69,7 +66,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
         public void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy,
             Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
         {
-            SavedGameRequestStatus status = Check(filename);
+            SavedGameRequestStatus status = Check();
             if (status == SavedGameRequestStatus.Success && !Files.ContainsKey(filename))
                 Files[filename] = new byte[0];
             callback(status, status == SavedGameRequestStatus.Success ? new SavedGameMetadata(filename) : null);
@@ -79,7 +76,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
             Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
         {
             SavedGameMetadata file = metadata as SavedGameMetadata;
-            SavedGameRequestStatus status = updatedBinaryData == null ? SavedGameRequestStatus.BadInputError : Check(file?.Filename);
+            SavedGameRequestStatus status = Check();
             if (status == SavedGameRequestStatus.Success)
                 Files[file.Filename] = (byte[])updatedBinaryData.Clone();
             callback(status, status == SavedGameRequestStatus.Success ? file : null);
@@ -88,17 +85,13 @@ namespace GooglePlayGames.BasicApi.SavedGame
         public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback)
         {
             SavedGameMetadata file = metadata as SavedGameMetadata;
-            SavedGameRequestStatus status = Check(file?.Filename);
+            SavedGameRequestStatus status = Check();
             completedCallback(status, status == SavedGameRequestStatus.Success ? (byte[])Files[file.Filename].Clone() : new byte[0]);
         }
 
-        private SavedGameRequestStatus Check(string filename)
+        private SavedGameRequestStatus Check()
         {
-            if (!m_User.authenticated)
-                return SavedGameRequestStatus.AuthenticationError;
-            if (string.IsNullOrEmpty(filename))
-                return SavedGameRequestStatus.BadInputError;
-            return SavedGameRequestStatus.Success;
+            return m_User.authenticated ? SavedGameRequestStatus.Success : SavedGameRequestStatus.AuthenticationError;
         }
     }
 }

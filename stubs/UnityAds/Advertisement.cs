@@ -33,12 +33,10 @@ namespace UnityEngine.Advertisements
             return m_Initialized;
         }
 
-        // No ad is played: the result is handed back at once; an ad shown before Initialize fails.
+        // No ad is played: the result is handed back at once.
         public static void Show(string placementId, ShowOptions options)
         {
-            ShowResult result = m_Initialized ? HostResult : ShowResult.Failed;
-            if (options != null && options.resultCallback != null)
-                options.resultCallback(result);
+            options.resultCallback(HostResult);
         }
 
         // Host side: not initialised, result Finished.

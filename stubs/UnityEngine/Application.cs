@@ -9,33 +9,21 @@ namespace UnityEngine
 {
     public enum SystemLanguage
     {
-        Chinese = 6,
         English = 10,
-        French = 14,
-        German = 15,
-        Japanese = 22,
-        Korean = 23,
-        Spanish = 34,
-        Unknown = 42
+        Korean = 23
     }
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
         IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13
+        Android = 11
     }
 
     public static class Application
     {
-        internal static SystemLanguage s_Language = SystemLanguage.English;
         internal static bool s_QuitCalled;
 
-        public static SystemLanguage systemLanguage { get { return s_Language; } }
+        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
 
@@ -86,7 +74,7 @@ namespace UnityEngine
             }
         }
 
-        public static void Save()
+        private static void Save()
         {
             var saved = new Dictionary<string, string[]>();
             foreach (var pair in Values)
@@ -127,12 +115,6 @@ namespace UnityEngine
             }
         }
 
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
-        }
-
         internal static void Reset()
         {
             s_Values = new Dictionary<string, object>();
@@ -145,11 +127,6 @@ namespace UnityEngine
         public static void Log(object message)
         {
             Console.WriteLine(message);
-        }
-
-        public static void LogWarning(object message)
-        {
-            Console.WriteLine("[Warning] " + message);
         }
 
         public static void LogError(object message)

@@ -41,24 +41,15 @@ namespace UnityEngine
             return new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z);
         }
 
+        // Physics.Raycast finds nothing, so the ray carries no data.
         public Ray ScreenPointToRay(Vector3 position)
         {
-            Vector3 c = transform.position;
-            Vector3 origin = new Vector3((position.x - pixelWidth / 2f) / PixelsPerUnit + c.x, (position.y - pixelHeight / 2f) / PixelsPerUnit + c.y, c.z);
-            return new Ray(origin, Vector3.forward);
+            return new Ray();
         }
     }
 
     public struct Ray
     {
-        public Ray(Vector3 origin, Vector3 direction)
-        {
-            this.origin = origin;
-            this.direction = direction.normalized;
-        }
-
-        public Vector3 origin { get; set; }
-        public Vector3 direction { get; set; }
     }
 
     public struct RaycastHit
@@ -90,34 +81,19 @@ namespace UnityEngine
             m_Parameters = new Dictionary<string, object>(m_Parameters);
         }
 
-        private T Get<T>(string name)
-        {
-            return m_Parameters.TryGetValue(name, out object value) && value is T t ? t : default(T);
-        }
-
         public void SetTrigger(string name) { m_Parameters[name] = true; }
         public void ResetTrigger(string name) { m_Parameters[name] = false; }
         public void SetBool(string name, bool value) { m_Parameters[name] = value; }
-        public bool GetBool(string name) { return Get<bool>(name); }
+        public bool GetBool(string name) { return m_Parameters.TryGetValue(name, out object value) && value is bool b && b; }
         public void SetFloat(string name, float value) { m_Parameters[name] = value; }
-        public float GetFloat(string name) { return Get<float>(name); }
     }
 
     public class Animation : Behaviour
     {
-        private string m_Playing;
-
-        public bool isPlaying { get { return m_Playing != null; } }
-
         public bool Play(string animation)
         {
-            m_Playing = animation;
             return true;
         }
-
-        public bool IsPlaying(string name) { return m_Playing == name; }
-
-        public void Stop() { m_Playing = null; }
     }
 
     public class ParticleSystem : Component
@@ -137,23 +113,9 @@ namespace UnityEngine
                 m_System = system;
             }
 
-            public float startLifetimeMultiplier
-            {
-                get { return m_System.m_StartLifetimeMultiplier; }
-                set { m_System.m_StartLifetimeMultiplier = value; }
-            }
-
-            public float startSpeedMultiplier
-            {
-                get { return m_System.m_StartSpeedMultiplier; }
-                set { m_System.m_StartSpeedMultiplier = value; }
-            }
-
-            public float startSizeMultiplier
-            {
-                get { return m_System.m_StartSizeMultiplier; }
-                set { m_System.m_StartSizeMultiplier = value; }
-            }
+            public float startLifetimeMultiplier { get { return m_System.m_StartLifetimeMultiplier; } }
+            public float startSpeedMultiplier { set { m_System.m_StartSpeedMultiplier = value; } }
+            public float startSizeMultiplier { set { m_System.m_StartSizeMultiplier = value; } }
         }
 
         public MainModule main { get { return new MainModule(this); } }
@@ -169,32 +131,18 @@ namespace UnityEngine
         }
     }
 
-    // Keeps what it is told; plays nothing, so a started clip plays until stopped.
+    // Keeps what it is told; plays nothing.
     public class AudioSource : Behaviour
     {
-        private bool m_Playing;
-        private bool m_Paused;
-
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
         public float pitch { get; set; } = 1f;
-        public bool isPlaying { get { return m_Playing && !m_Paused; } }
 
-        public void Play()
-        {
-            m_Playing = true;
-            m_Paused = false;
-        }
-
-        public void Stop()
-        {
-            m_Playing = false;
-            m_Paused = false;
-        }
-
-        public void Pause() { m_Paused = true; }
-        public void UnPause() { m_Paused = false; }
+        public void Play() { }
+        public void Stop() { }
+        public void Pause() { }
+        public void UnPause() { }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
@@ -207,7 +155,7 @@ namespace UnityEngine
     {
     }
 
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    [AttributeUsage(AttributeTargets.Field)]
     public sealed class HeaderAttribute : Attribute
     {
         public HeaderAttribute(string header) { }
@@ -219,21 +167,14 @@ namespace UnityEngine
         public RangeAttribute(float min, float max) { }
     }
 
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
+    [AttributeUsage(AttributeTargets.Class)]
     public sealed class RequireComponent : Attribute
     {
-        internal readonly Type m_Type0;
-        internal readonly Type m_Type1;
+        internal readonly Type m_Type;
 
         public RequireComponent(Type requiredComponent)
         {
-            m_Type0 = requiredComponent;
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
+            m_Type = requiredComponent;
         }
     }
 }

@@ -8,7 +8,7 @@ namespace UnityEngine
     public static class EngineHost
     {
         // Each frame advances game time by 1/60 s times Time.timeScale.
-        public static void RunFrames(int count = 1)
+        public static void RunFrames(int count)
         {
             for (int i = 0; i < count; i++)
             {
@@ -26,7 +26,6 @@ namespace UnityEngine
             Resources.Reset();
             PlayerPrefs.Reset();
             Social.Reset();
-            Application.s_Language = SystemLanguage.English;
             Application.s_QuitCalled = false;
             // other stand-ins' resets
             UnityEngine.Advertisements.Advertisement.HostReset();
@@ -34,19 +33,8 @@ namespace UnityEngine
             UnityEngine.Purchasing.UnityPurchasing.HostReset();
         }
 
-        public static Vector3 MousePosition { set { Input.s_MousePosition = value; } }
-
-        // Down and up read true during the next frame only.
-        public static void MouseDown(int button) { Input.FeedMouse(button, true); }
-        public static void MouseUp(int button) { Input.FeedMouse(button, false); }
-
         // A key press: GetKeyDown and GetKeyUp read true during the next frame.
         public static void KeyDown(KeyCode key) { Input.FeedKey(key); }
-
-        // The touches of the next frame.
-        public static void SetTouches(params Touch[] touches) { Input.FeedTouches(touches); }
-
-        public static SystemLanguage Language { set { Application.s_Language = value; } }
 
         // Exceptions thrown by messages, coroutines and Invoke targets, caught and logged.
         public static IReadOnlyList<Exception> Errors { get { return World.Errors; } }

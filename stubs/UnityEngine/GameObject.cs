@@ -11,23 +11,11 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true;
         internal bool m_DontDestroy;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
-        public GameObject(string name) : this(name, Type.EmptyTypes)
-        {
-        }
-
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             this.name = name;
             m_Components.Add(new Transform { m_GameObject = this });
             World.Objects.Add(this);
-            foreach (Type t in components)
-            {
-                AddComponent(t);
-            }
         }
 
         public Transform transform { get { return (Transform)m_Components[0]; } }
@@ -69,22 +57,15 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
-            if (type == typeof(Transform))
-            {
-                return transform;
-            }
             if (type == typeof(RectTransform))
             {
                 return transform as RectTransform ?? ReplaceTransform(new RectTransform());
             }
             foreach (RequireComponent req in type.GetCustomAttributes<RequireComponent>(true))
             {
-                foreach (Type needed in new[] { req.m_Type0, req.m_Type1 })
+                if (GetComponent(req.m_Type) == null)
                 {
-                    if (needed != null && GetComponent(needed) == null)
-                    {
-                        AddComponent(needed);
-                    }
+                    AddComponent(req.m_Type);
                 }
             }
             Component c = (Component)Activator.CreateInstance(type, true);
@@ -145,26 +126,16 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>()
         {
-            return GetComponentInChildren<T>(false);
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            T[] found = GetComponentsInChildren<T>(includeInactive);
+            T[] found = GetComponentsInChildren<T>();
             return found.Length > 0 ? found[0] : default(T);
         }
 
         public T[] GetComponentsInChildren<T>()
         {
-            return GetComponentsInChildren<T>(false);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
             List<T> result = new List<T>();
             foreach (GameObject go in World.Subtree(this))
             {
-                if (!includeInactive && !go.activeInHierarchy)
+                if (!go.activeInHierarchy)
                 {
                     continue;
                 }
@@ -179,7 +150,7 @@ namespace UnityEngine
             return result.ToArray();
         }
 
-        // For the iTween stand-in: calls the named method, with the value or with no argument, on every component.
+        // For the iTween stand-in: calls the named method, with the value, on every component.
         internal void SendMessageToComponents(string methodName, object value)
         {
             foreach (Component c in m_Components.ToArray())
@@ -193,7 +164,7 @@ namespace UnityEngine
                     MethodInfo m = FindCallable(t, methodName, value);
                     if (m != null)
                     {
-                        World.Call(c, m, m.GetParameters().Length == 0 ? null : new[] { value });
+                        World.Call(c, m, new[] { value });
                         break;
                     }
                 }
@@ -210,7 +181,7 @@ namespace UnityEngine
                     continue;
                 }
                 ParameterInfo[] ps = m.GetParameters();
-                if (ps.Length == 0 || (ps.Length == 1 && (value == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(value))))
+                if (ps.Length == 1 && (value == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(value)))
                 {
                     return m;
                 }

@@ -30,10 +30,6 @@ namespace UnityEngine
             {
                 return Time.timeScale != 0f;
             }
-            if (m_Wait is Coroutine nested)
-            {
-                return nested.m_Done;
-            }
             return true;
         }
 
@@ -56,10 +52,6 @@ namespace UnityEngine
                 return;
             }
             m_Wait = m_Routine.Current;
-            if (m_Wait is IEnumerator inner)
-            {
-                m_Wait = m_Owner.StartCoroutine(inner);
-            }
         }
     }
 
@@ -97,14 +89,6 @@ namespace UnityEngine
                 {
                     c.m_Done = true;
                 }
-            }
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && ReferenceEquals(routine.m_Owner, this))
-            {
-                routine.m_Done = true;
             }
         }
 

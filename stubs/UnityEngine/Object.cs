@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine: the object model (Object, Component, Behaviour).
-using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -12,11 +10,10 @@ namespace UnityEngine
         public string name
         {
             get { return GetName(); }
-            set { SetName(value); }
+            set { m_Name = value; }
         }
 
         internal virtual string GetName() { return m_Name; }
-        internal virtual void SetName(string value) { m_Name = value; }
 
         // A destroyed object reads as null, as in Unity.
         internal static bool IsNull(Object o)
@@ -38,11 +35,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b)
         {
             return !(a == b);
-        }
-
-        public static implicit operator bool(Object o)
-        {
-            return !IsNull(o);
         }
 
         public override bool Equals(object other)
@@ -124,26 +116,12 @@ namespace UnityEngine
 
         internal override string GetName() { return m_GameObject != null ? m_GameObject.name : base.GetName(); }
 
-        internal override void SetName(string value)
-        {
-            if (m_GameObject != null)
-            {
-                m_GameObject.name = value;
-            }
-            else
-            {
-                base.SetName(value);
-            }
-        }
-
         // Called on a fresh clone after its fields were copied and remapped.
         internal virtual void OnCloned() { }
 
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-        public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
+        public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
+        public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
     }
 
     public class Behaviour : Component

@@ -15,13 +15,11 @@ namespace UnityEngine
         }
 
         public string text { get { return m_Text; } }
-
-        public override string ToString() { return m_Text; }
     }
 
     public sealed class Sprite : Object
     {
-        public Rect rect { get { return new Rect(0f, 0f, 100f, 100f); } }
+        public Rect rect { get { return new Rect(100f, 100f); } }
     }
 
     public sealed class AudioClip : Object
@@ -38,24 +36,16 @@ namespace UnityEngine
             return LoadText(path) ?? (path.StartsWith("Sound/") ? Load(path, typeof(AudioClip)) : null);
         }
 
+        // The callers ask only for sprites and clips: a blank one, named after its path.
         public static Object Load(string path, Type systemTypeInstance)
         {
-            if (systemTypeInstance == typeof(Sprite) || systemTypeInstance == typeof(AudioClip))
+            if (!s_Loaded.TryGetValue((path, systemTypeInstance), out Object placeholder))
             {
-                if (!s_Loaded.TryGetValue((path, systemTypeInstance), out Object placeholder))
-                {
-                    placeholder = (Object)Activator.CreateInstance(systemTypeInstance);
-                    placeholder.name = path;
-                    s_Loaded[(path, systemTypeInstance)] = placeholder;
-                }
-                return placeholder;
+                placeholder = (Object)Activator.CreateInstance(systemTypeInstance);
+                placeholder.name = path;
+                s_Loaded[(path, systemTypeInstance)] = placeholder;
             }
-            if (systemTypeInstance == typeof(TextAsset))
-            {
-                return LoadText(path);
-            }
-            Object found = Load(path);
-            return systemTypeInstance.IsInstanceOfType(found) ? found : null;
+            return placeholder;
         }
 
         public static T Load<T>(string path) where T : Object
@@ -74,17 +64,14 @@ namespace UnityEngine
             {
                 return (TextAsset)cached;
             }
-            foreach (string extension in new[] { ".json", ".txt" })
+            string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
+            if (!File.Exists(file))
             {
-                string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + extension);
-                if (File.Exists(file))
-                {
-                    TextAsset asset = new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
-                    s_Loaded[(path, typeof(TextAsset))] = asset;
-                    return asset;
-                }
+                return null;
             }
-            return null;
+            TextAsset asset = new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
+            s_Loaded[(path, typeof(TextAsset))] = asset;
+            return asset;
         }
 
         internal static void Reset()

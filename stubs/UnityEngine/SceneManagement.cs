@@ -1,13 +1,11 @@
 // Stand-in for the Unity engine: UnityEngine.SceneManagement (scenes hold no content here).
-using System;
 using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode
     {
-        Single,
-        Additive
+        Single
     }
 
     public struct Scene
@@ -27,11 +25,6 @@ namespace UnityEngine.SceneManagement
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static event UnityAction<Scene, Scene> activeSceneChanged;
-
-        public static Scene GetActiveScene()
-        {
-            return s_Active;
-        }
 
         // Single mode: the old scene's objects go at once, except those kept by DontDestroyOnLoad.
         public static void LoadScene(string sceneName)

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Social and UnityEngine.SocialPlatforms (a local platform whose user never signs in).
+// Stand-in for the Unity engine: Social and UnityEngine.SocialPlatforms (the platform is the one activated).
 using System;
 using UnityEngine.SocialPlatforms;
 
@@ -17,39 +17,13 @@ namespace UnityEngine.SocialPlatforms
         void ShowAchievementsUI();
         void ShowLeaderboardUI();
     }
-
-    internal sealed class LocalPlatform : ISocialPlatform, ILocalUser
-    {
-        public ILocalUser localUser { get { return this; } }
-        public string id { get { return "0"; } }
-        public bool authenticated { get { return false; } }
-
-        public void Authenticate(Action<bool> callback)
-        {
-            callback?.Invoke(false);
-        }
-
-        public void ShowAchievementsUI()
-        {
-        }
-
-        public void ShowLeaderboardUI()
-        {
-        }
-    }
 }
 
 namespace UnityEngine
 {
     public static class Social
     {
-        private static ISocialPlatform s_Active = new LocalPlatform();
-
-        public static ISocialPlatform Active
-        {
-            get { return s_Active; }
-            set { s_Active = value ?? new LocalPlatform(); }
-        }
+        public static ISocialPlatform Active { get; set; }
 
         public static ILocalUser localUser { get { return Active.localUser; } }
 
@@ -58,7 +32,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            s_Active = new LocalPlatform();
+            Active = null;
         }
     }
 }

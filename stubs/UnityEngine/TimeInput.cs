@@ -28,93 +28,57 @@ namespace UnityEngine
     public enum TouchPhase
     {
         Began,
-        Moved,
-        Stationary,
-        Ended,
-        Canceled
+        Ended
     }
 
     public struct Touch
     {
-        public Vector2 position { get; set; }
-        public TouchPhase phase { get; set; }
+        public Vector2 position { get; }
+        public TouchPhase phase { get; }
     }
 
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Return = 13,
         Escape = 27,
-        Space = 32,
-        UpArrow = 273,
-        DownArrow = 274,
         RightArrow = 275,
         LeftArrow = 276
     }
 
-    // What the host feeds in holds for the next frame only (the mouse position stays).
+    // The host feeds only keys, which hold for the next frame; there is no mouse or touch.
     public static class Input
     {
-        internal static Vector3 s_MousePosition;
-        private static readonly HashSet<int> s_PendingDown = new HashSet<int>();
-        private static readonly HashSet<int> s_PendingUp = new HashSet<int>();
         private static readonly HashSet<KeyCode> s_PendingKeys = new HashSet<KeyCode>();
-        private static readonly HashSet<int> s_Down = new HashSet<int>();
-        private static readonly HashSet<int> s_Up = new HashSet<int>();
         private static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
-        private static Touch[] s_PendingTouches = new Touch[0];
-        private static Touch[] s_Touches = new Touch[0];
 
-        public static Vector3 mousePosition { get { return s_MousePosition; } }
-        public static int touchCount { get { return s_Touches.Length; } }
-        public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
+        public static Vector3 mousePosition { get { return Vector3.zero; } }
+        public static int touchCount { get { return 0; } }
+        public static Touch[] touches { get { return new Touch[0]; } }
 
-        public static Touch GetTouch(int index) { return s_Touches[index]; }
-        public static bool GetMouseButtonDown(int button) { return s_Down.Contains(button); }
-        public static bool GetMouseButtonUp(int button) { return s_Up.Contains(button); }
+        public static Touch GetTouch(int index) { throw new System.ArgumentOutOfRangeException(nameof(index)); }
+        public static bool GetMouseButtonDown(int button) { return false; }
+        public static bool GetMouseButtonUp(int button) { return false; }
 
         // A key the host pressed reads as down and up during the next frame.
         public static bool GetKeyDown(KeyCode key) { return s_Keys.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return s_Keys.Contains(key); }
 
-        internal static void FeedMouse(int button, bool down) { (down ? s_PendingDown : s_PendingUp).Add(button); }
         internal static void FeedKey(KeyCode key) { s_PendingKeys.Add(key); }
-        internal static void FeedTouches(Touch[] touches) { s_PendingTouches = touches ?? new Touch[0]; }
 
         internal static void BeginFrame()
         {
-            Move(s_PendingDown, s_Down);
-            Move(s_PendingUp, s_Up);
             s_Keys.UnionWith(s_PendingKeys);
             s_PendingKeys.Clear();
-            s_Touches = s_PendingTouches;
-            s_PendingTouches = new Touch[0];
-        }
-
-        private static void Move(HashSet<int> from, HashSet<int> to)
-        {
-            to.UnionWith(from);
-            from.Clear();
         }
 
         internal static void EndFrame()
         {
-            s_Down.Clear();
-            s_Up.Clear();
             s_Keys.Clear();
-            s_Touches = new Touch[0];
         }
 
         internal static void Reset()
         {
-            EndFrame();
-            s_PendingDown.Clear();
-            s_PendingUp.Clear();
+            s_Keys.Clear();
             s_PendingKeys.Clear();
-            s_PendingTouches = new Touch[0];
-            s_MousePosition = Vector3.zero;
         }
     }
 

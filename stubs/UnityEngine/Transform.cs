@@ -45,20 +45,11 @@ namespace UnityEngine
             get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); }
         }
 
-        public Transform parent
-        {
-            get { return m_Parent; }
-            set { SetParent(value); }
-        }
+        public Transform parent { get { return m_Parent; } }
 
         public Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
 
         public int childCount { get { return m_Children.Count; } }
-
-        public Transform GetChild(int index)
-        {
-            return m_Children[index];
-        }
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -83,12 +74,8 @@ namespace UnityEngine
             position += rotation * translation;
         }
 
+        // Keeps the world position, rotation and scale.
         public void SetParent(Transform newParent)
-        {
-            SetParent(newParent, true);
-        }
-
-        public void SetParent(Transform newParent, bool worldPositionStays)
         {
             if (newParent == m_Parent)
             {
@@ -99,13 +86,10 @@ namespace UnityEngine
             Vector3 scale = lossyScale;
             bool was = gameObject.activeInHierarchy;
             AttachRaw(newParent);
-            if (worldPositionStays)
-            {
-                position = pos;
-                rotation = rot;
-                Vector3 ps = m_Parent == null ? Vector3.one : m_Parent.lossyScale;
-                m_LocalScale = new Vector3(SafeDiv(scale.x, ps.x), SafeDiv(scale.y, ps.y), SafeDiv(scale.z, ps.z));
-            }
+            position = pos;
+            rotation = rot;
+            Vector3 ps = m_Parent == null ? Vector3.one : m_Parent.lossyScale;
+            m_LocalScale = new Vector3(SafeDiv(scale.x, ps.x), SafeDiv(scale.y, ps.y), SafeDiv(scale.z, ps.z));
             bool now = gameObject.activeInHierarchy;
             if (!was && now)
             {
@@ -131,49 +115,35 @@ namespace UnityEngine
             }
         }
 
-        private void SetSiblingIndex(int index)
-        {
-            if (m_Parent == null)
-            {
-                return;
-            }
-            List<Transform> siblings = m_Parent.m_Children;
-            siblings.Remove(this);
-            siblings.Insert(Mathf.Clamp(index, 0, siblings.Count), this);
-        }
-
         public void SetAsFirstSibling()
         {
-            SetSiblingIndex(0);
+            if (m_Parent != null)
+            {
+                m_Parent.m_Children.Remove(this);
+                m_Parent.m_Children.Insert(0, this);
+            }
         }
 
         public void SetAsLastSibling()
         {
-            SetSiblingIndex(int.MaxValue);
+            if (m_Parent != null)
+            {
+                m_Parent.m_Children.Remove(this);
+                m_Parent.m_Children.Add(this);
+            }
         }
 
-        // Finds a child by name, or by a path of names separated by '/'.
+        // Finds a direct child by name.
         public Transform Find(string n)
         {
-            Transform current = this;
-            foreach (string part in n.Split('/'))
+            foreach (Transform child in m_Children)
             {
-                Transform next = null;
-                foreach (Transform child in current.m_Children)
+                if (child.name == n)
                 {
-                    if (child.name == part)
-                    {
-                        next = child;
-                        break;
-                    }
+                    return child;
                 }
-                if (next == null)
-                {
-                    return null;
-                }
-                current = next;
             }
-            return current;
+            return null;
         }
     }
 
@@ -250,7 +220,7 @@ namespace UnityEngine
             get
             {
                 Vector2 size = Vector2.Scale(ParentSize(), m_AnchorMax - m_AnchorMin) + m_SizeDelta;
-                return new Rect(-m_Pivot.x * size.x, -m_Pivot.y * size.y, size.x, size.y);
+                return new Rect(size.x, size.y);
             }
         }
 

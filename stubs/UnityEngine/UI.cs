@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: UnityEngine.UI and UnityEngine.EventSystems (components hold their values, nothing is drawn).
-using System;
 using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems
@@ -52,7 +51,6 @@ namespace UnityEngine.UI
 
     public class Button : UIBehaviour
     {
-        [Serializable]
         public class ButtonClickedEvent : UnityEvent
         {
         }

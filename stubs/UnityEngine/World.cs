@@ -32,16 +32,15 @@ namespace UnityEngine
             Console.WriteLine("[Exception] " + e);
         }
 
-        internal static object Call(object target, MethodInfo m, object[] args)
+        internal static void Call(object target, MethodInfo m, object[] args)
         {
             try
             {
-                return m.Invoke(target, args);
+                m.Invoke(target, args);
             }
             catch (TargetInvocationException e)
             {
                 Report(e.InnerException ?? e);
-                return null;
             }
         }
 
@@ -64,14 +63,13 @@ namespace UnityEngine
             return found;
         }
 
-        internal static object Send(MonoBehaviour mb, string message)
+        internal static void Send(MonoBehaviour mb, string message)
         {
             MethodInfo m = FindMessage(mb.GetType(), message);
-            if (m == null || mb.m_Destroyed)
+            if (m != null && !mb.m_Destroyed)
             {
-                return null;
+                Call(mb, m, null);
             }
-            return Call(mb, m, null);
         }
 
         // The object and its descendants, parents first.
@@ -199,10 +197,6 @@ namespace UnityEngine
                     Objects.Remove(g);
                 }
             }
-            else if (obj is Transform)
-            {
-                Debug.LogError("Destroying the transform component is not permitted.");
-            }
             else if (obj is Component comp)
             {
                 if (comp is MonoBehaviour mb)
@@ -215,10 +209,6 @@ namespace UnityEngine
                 }
                 comp.gameObject?.m_Components.Remove(comp);
                 Forget(comp);
-            }
-            else
-            {
-                obj.m_Destroyed = true;
             }
         }
 
@@ -258,10 +248,7 @@ namespace UnityEngine
                     if (mb.m_Running && !mb.m_Started)
                     {
                         mb.m_Started = true;
-                        if (Send(mb, "Start") is IEnumerator routine)
-                        {
-                            mb.StartCoroutine(routine);
-                        }
+                        Send(mb, "Start");
                     }
                 }
                 SendAll(running, "Update");
@@ -357,13 +344,7 @@ namespace UnityEngine
             {
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
-            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-            if (source == null)
-            {
-                Object copy = original.CloneRaw();
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            GameObject source = original as GameObject ?? ((Component)original).gameObject;
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             GameObject root = CloneTree(source, parent, map);
             root.name = source.name + "(Clone)";
@@ -447,7 +428,7 @@ namespace UnityEngine
             {
                 return value;
             }
-            if (value is Events.UnityEventBase)
+            if (value is Events.UnityEvent)
             {
                 return Activator.CreateInstance(value.GetType(), true);
             }

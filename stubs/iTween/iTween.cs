@@ -52,7 +52,7 @@ public class iTween
             if (args.ContainsKey("speed"))
                 m_Duration = Vector3.Distance(m_From, m_To) / Convert.ToSingle(args["speed"]);
             else
-                m_Duration = args.ContainsKey("time") ? Convert.ToSingle(args["time"]) : 1f;
+                m_Duration = Convert.ToSingle(args["time"]);
             m_Elapsed = 0f;
         }
 
@@ -89,7 +89,7 @@ public class iTween
             string method = args[methodKey] as string;
             if (method == null)
                 return;
-            GameObject target = args.ContainsKey(targetKey) ? args[targetKey] as GameObject : gameObject;
+            GameObject target = args[targetKey] as GameObject;
             if (target != null)
                 target.SendMessageToComponents(method, args[paramsKey]);
         }
