@@ -74,6 +74,8 @@ public class PurchaserManager : MonoBehaviour, IStoreListener
                     m_DataManager.DiaPurchaseSuccess(100);
                     break;
             }
+            // As after a coin or gem purchase, the merchant sees that something was bought.
+            m_DataManager.WritePlayerSettingsData(4, MainTitleUIManager.DataKey.isNew, "true");
             MainTitleUIManager.AllDataUpdate();
             break;
         }

@@ -249,7 +249,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void CashCoinPackCreditsNothingUnpaidAndFiftyThousandOncePaid()
+    public void CashPacksCreditNothingUnpaidAndTheirCoinsOrGemsOncePaid()
     {
         m_Title.OpenTheShop();
         BuyResources card = ResourceCard(4, 5);
@@ -257,11 +257,17 @@ public class ShopTests
 
         ClickThenOK(card.m_ItemButton, ok);
         Assert.Equal(0, m_Data.GetMyCoin);
+        Assert.False(m_Data.FindPlayerSettingsData(4).isNew);
 
         UnityPurchasing.HostApproveNextPurchase();
         ok.onClick.Invoke();
         Assert.Equal(50000, m_Data.GetMyCoin);
         Assert.Equal("50,000", m_TopBar.m_CoinText.text);
+        Assert.True(m_Data.FindPlayerSettingsData(4).isNew);
+
+        UnityPurchasing.HostApproveNextPurchase();
+        ClickThenOK(ResourceCard(4, 6).m_ItemButton, ok);
+        Assert.Equal(100, m_Data.GetMyDia);
         Assert.Empty(EngineHost.Errors);
     }
 
