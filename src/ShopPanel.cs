@@ -119,10 +119,10 @@ public class ShopPanel : InputManager
         }
 
         OnClickMenu("Resources");
-        MainTitleUIManager.AllDataUpdate();
-        // A title visit has already started in InitializeShopPanel.
+        // A title visit has already been refreshed and started in InitializeShopPanel.
         if (!isMain)
         {
+            MainTitleUIManager.AllDataUpdate();
             RaiseMerchant();
         }
     }
