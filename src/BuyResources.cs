@@ -109,8 +109,8 @@ public class BuyResources : MonoBehaviour {
             case "gold":
                 m_PriceText.text = Utility.GetThousandCommaText((int)m_DataShop.price);
                 int finalGold = m_DataManager.GetMyCoin - int.Parse(m_DataShop.price.ToString());
-                // While the matching shop entry is not sold out, the button stays disabled and red
-                // even if the coins would cover the price.
+                // shopData is the character's own shop row: until the character is owned (sold out)
+                // its upgrade stays disabled and red, even if the coins would cover the price.
                 if (!shopData.isSoldOut)
                 {
                     m_PriceText.color = Color.red;

@@ -113,7 +113,7 @@ public class ChangeBackground : MonoBehaviour {
 
     /// <summary>
     /// Resets straight to a section without the screen-position check and hides whichever bridge
-    /// was last shown.
+    /// was last shown, with its Tap hook.
     /// </summary>
     private void InitializationMap(int idx)
     {
@@ -122,6 +122,7 @@ public class ChangeBackground : MonoBehaviour {
         SetwallRight(idx);
 
         Utility.Activate(m_MapBridge[m_HideIndex], false);
+        InGamePanel.Tap -= HideBridge;
 
         m_PrevIndex = idx;
     }
@@ -172,8 +173,8 @@ public class ChangeBackground : MonoBehaviour {
     }
 
     /// <summary>
-    /// HideBridge is hooked to Tap each time a bridge is shown and is unhooked only once it hides
-    /// it.
+    /// HideBridge is hooked to Tap each time a bridge is shown and is unhooked once it hides it or
+    /// the map is reset.
     /// </summary>
     private void SetBridge(int idx)
     {

@@ -86,9 +86,9 @@ public class ContinuePanel : InputManager
     /// </summary>
     private void CheckContinueCoin()
     {
-        // Shown only when coins exceed the price, so a balance of exactly 20000 hides the button.
+        // Shown when the coins cover the price, a balance of exactly 20000 included.
         Utility.Activate(m_ContinueCoinButton,
-            m_DataManager.GetMyCoin > m_ContinueCoin);
+            m_DataManager.GetMyCoin >= m_ContinueCoin);
     }
 
     /// <summary>

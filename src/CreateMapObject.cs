@@ -600,10 +600,11 @@ public class CreateMapObject : MonoBehaviour
         {
             randomDistance = Random.Range(2, 4);
             m_HundredUnit = m_PlayerCurrentHeight + 5;
-            // Each new band adds 12 or 13 egg heights; box heights are drawn from the whole
-            // pending egg list, not only the new band.
-            m_RandEggHeightToCreated.AddRange(GetHeightToCreateRandomItems(m_HundredUnit, startDistance + randomDistance));
-            m_RandRandomBoxHeightToCreated.AddRange(GetHeightToCreateRandomItems(m_RandEggHeightToCreated, randomDistance));
+            // Each new band adds 12 or 13 egg heights; box heights are drawn from the new band
+            // only, so the pending box list stays sorted and free of repeats.
+            List<int> bandEggHeights = GetHeightToCreateRandomItems(m_HundredUnit, startDistance + randomDistance);
+            m_RandEggHeightToCreated.AddRange(bandEggHeights);
+            m_RandRandomBoxHeightToCreated.AddRange(GetHeightToCreateRandomItems(bandEggHeights, randomDistance));
         }
 
         if (m_PlayerCurrentHeight == 1000)

@@ -213,6 +213,8 @@ public class CurrentSettings : MonoBehaviour {
         m_Pet.settingSkill.m_SkillIcon.sprite = Resources.Load<Sprite>(dataSkill.resources);
         m_Pet.settingSkill.m_SkillName.sprite = Resources.Load<Sprite>(dataSkill.GetSkillNameResources);
         m_Pet.settingSkill.m_SkillName.SetNativeSize();
+        m_Pet.settingSkill.m_SkillName.GetComponent<SetAutoAnchorsStretch>().SetAnchorsStretch();
+        m_Pet.settingSkill.m_SkillName.GetComponent<SetSizeAccordingToResolution>().SizeAccordingToResolution();
         m_Pet.settingSkill.UpdateSkillData(dataSkill, null);
 
         m_Pet.itemImage.sprite = Resources.Load<Sprite>(data.objectResources);

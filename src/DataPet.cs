@@ -6,9 +6,6 @@ using UnityEngine;
 public class DataPet {
     public int index;               // Index
     public int type;                // Type
-    /// <summary>
-    /// Parse never reads grade or desc, so these fields keep their default values.
-    /// </summary>
     public int grade;               // Grade
     public string name;             // 펫 명
     public string desc;             // 설명
@@ -43,8 +40,14 @@ public class DataPet {
         if (DataManager.JsonDataContainsKey(data, "type")) {
             this.type = int.Parse(data["type"].ToString());
         }
+        if (DataManager.JsonDataContainsKey(data, "grade")) {
+            this.grade = int.Parse(data["grade"].ToString());
+        }
         if (DataManager.JsonDataContainsKey(data, "name")) {
             this.name = data["name"].ToString();
+        }
+        if (DataManager.JsonDataContainsKey(data, "desc")) {
+            this.desc = data["desc"].ToString();
         }
         if (DataManager.JsonDataContainsKey(data, "objectResources")) {
             this.objectResources = data["objectResources"].ToString();

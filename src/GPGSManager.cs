@@ -18,8 +18,8 @@ public class GPGSManager : MonoBehaviour
     AdsManager m_AdsManager;                    // 광고 관리하는 매니저
 
     /// <summary>
-    /// Set only inside the Authenticate callback; the achievement methods do nothing until it is
-    /// true.
+    /// Set inside the Authenticate callback and cleared by SignOut; the achievement methods do
+    /// nothing while it is false.
     /// </summary>
     bool m_SignState;                           // 로그인 여부
 
@@ -82,9 +82,9 @@ public class GPGSManager : MonoBehaviour
     /// <returns></returns>
     public bool SignIn()
     {
-        bool result = true;
+        bool result = false;
         // Authenticate reports its result through the callback, so the value returned below is the
-        // one the callback has written by then.
+        // one the callback has written by then, and false while it is still pending.
         Social.localUser.Authenticate((bool success) => {
             if (success)
             {
@@ -106,6 +106,7 @@ public class GPGSManager : MonoBehaviour
     public void SignOut()
     {
         PlayGamesPlatform.Instance.SignOut();
+        m_SignState = false;
     }
 
     /// <summary>

@@ -240,9 +240,9 @@ public class InGamePanel : Singleton<InGamePanel>
             {
                 if (m_PlayerMove.m_IsCrash != null)
                     return;
-                // This checks pointer 0 only, and returning here drops every other touch this
+                // A touch on the UI is not a tap; returning here drops every other touch this
                 // frame.
-                if (EventSystem.current.IsPointerOverGameObject(0))
+                if (EventSystem.current.IsPointerOverGameObject(touch.fingerId))
                     return;
                 RaycastHit hit;
                 if (Physics.Raycast(ray, out hit))

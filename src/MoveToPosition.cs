@@ -59,11 +59,11 @@ public class MoveToPosition : iTweenMoveTo
         return new Vector3(0f, myPosY, 0f);
     }
     /// <summary>
-    /// Goes back to the position saved in TapMoveObject.
+    /// Goes back to the position saved in TapMoveObject, then calls onComplete.
     /// </summary>
     protected virtual void MoveBackward(System.Action onComplete)
     {
         m_GetPosition = m_PrevPos;
-        MoveTo(gameObject, m_GetPosition, m_Time);
+        MoveToComplete(gameObject, m_GetPosition, m_Time, onComplete);
     }
 }

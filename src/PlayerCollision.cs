@@ -165,7 +165,7 @@ public class PlayerCollision : MonoBehaviour
     public void CrashQueenFlower()
     {
         // Game over is recorded at once. If a shake is in progress, the flower death is deferred
-        // until the camera shake completes.
+        // until the camera shake completes or the shake flag is cleared, whichever comes first.
         m_GameManager.PlayerGameOver();
         m_PlayerInfo.WritePlayerDeath();
         if (m_IsShake)
@@ -208,11 +208,11 @@ public class PlayerCollision : MonoBehaviour
     {
         m_CameraShake.BlockCollisionShake(complete =>
         {
-            // The deferred flower death runs once, then the flag is cleared.
+            // The deferred flower death runs once: the flag is cleared before it runs.
             if (complete && m_IsQueenFlowerCollision)
             {
-                QueenFlowerCollision();
                 m_IsQueenFlowerCollision = false;
+                QueenFlowerCollision();
             }
         });
     }
@@ -230,6 +230,15 @@ public class PlayerCollision : MonoBehaviour
     {
     }
 
-    private void EnableIsShake() { m_IsShake = false; }
+    // The end of a shake also runs a flower death deferred during it.
+    private void EnableIsShake()
+    {
+        m_IsShake = false;
+        if (m_IsQueenFlowerCollision)
+        {
+            m_IsQueenFlowerCollision = false;
+            QueenFlowerCollision();
+        }
+    }
 
 }

@@ -116,8 +116,8 @@ public class PlayerInfo : Singleton<PlayerInfo>
     {
         if(callback != null)
         {
-            // A null callback keeps the previous one, so SubEgg still has a callback to call when
-            // the shield is used.
+            // A null callback keeps the previous one; SubEgg calls it, if any, when the shield is
+            // used.
             m_DivineCrashCallback = null;
             m_DivineCrashCallback = callback;
         }
@@ -244,7 +244,7 @@ public class PlayerInfo : Singleton<PlayerInfo>
         {
             sub = 1;
             m_BuffDivine = false;
-            m_DivineCrashCallback();
+            m_DivineCrashCallback?.Invoke();
         }
         else
         {

@@ -206,7 +206,7 @@ public class PlayerMove : MoveToPosition
     {
         Stop(this.gameObject);
         m_GetPosition = m_PrevPos;
-        MoveTo(this.gameObject, m_GetPosition.y, m_BackwardTime, true);
+        MoveToComplete(this.gameObject, m_GetPosition.y, m_BackwardTime, onComplete, true);
         // Plays the backward animation for the last tap direction; it assumes at least one tap has
         // set m_Direction.
         if(m_Direction.CompareTo("Up") != 0)

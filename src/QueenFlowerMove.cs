@@ -28,14 +28,13 @@ public class QueenFlowerMove : MoveToPosition
         get
         {
             // Speed is looked up from the current height on every read: 50 below 200, then
-            // 55/60/65/75 per 200-unit band, 85 above 1000. Height exactly 1000 falls through to
-            // 50.
+            // 55/60/65/75 per 200-unit band, 85 from 1000.
             int playerHeight = Singleton<PlayerInfo>.instance.GetHeight();
             if (playerHeight >= 200 && playerHeight < 400) m_MoveSpeed = 55f;
             else if (playerHeight >= 400 && playerHeight < 600) m_MoveSpeed = 60f;
             else if (playerHeight >= 600 && playerHeight < 800) m_MoveSpeed = 65f;
             else if (playerHeight >= 800 && playerHeight < 1000) m_MoveSpeed = 75f;
-            else if (playerHeight > 1000) m_MoveSpeed = 85f;
+            else if (playerHeight >= 1000) m_MoveSpeed = 85f;
             else m_MoveSpeed = 50f;
             return m_MoveSpeed;
         }

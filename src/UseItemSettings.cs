@@ -90,6 +90,7 @@ public class UseItemSettings : InputManager
                 LoadElevator();
                 break;
             case "PetSetting":
+                LoadPet();
                 break;
             default:
                 break;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -247,14 +248,16 @@ public class InGameTests
         Assert.Equal(104, m_Player.GetEgg());
 
         int shieldsUsed = 0;
-        var eggsAfterHits = new List<int> { m_Player.SubEgg() };
+        // a shield given without a callback takes its hit all the same
+        m_Player.SetBuff_Crash();
+        var eggsAfterHits = new List<int> { m_Player.SubEgg(), m_Player.SubEgg() };
         m_Player.SetBuff_Crash(() => shieldsUsed++);
         eggsAfterHits.Add(m_Player.SubEgg());
         Assert.Equal("-1", m_ShowGetItem.m_ShowGetItemText.text);
         eggsAfterHits.Add(m_Player.SubEgg());
         eggsAfterHits.Add(m_Player.SubEgg());
         eggsAfterHits.Add(m_Player.SubEgg());
-        Assert.Equal(new[] { 52, 51, 26, 13, 0 }, eggsAfterHits);
+        Assert.Equal(new[] { 103, 52, 51, 26, 13, 0 }, eggsAfterHits);
         Assert.Equal(1, shieldsUsed);
         Assert.Equal("0", m_TopBar.m_EggText.text);
 
@@ -468,6 +471,77 @@ public class InGameTests
         m_ResultPanel.m_AdsSuccessPopup.OnClickOkButton();
         m_ResultPanel.m_AdsSuccessPopup.OnClickOkButton();
         Assert.Equal(10, TestScene.Data.GetMyCoin);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void EachNewHundredDrawsItsBoxHeightsFromItsOwnEggHeights()
+    {
+        TestScene.Boot();
+        // left inactive: its Awake pools prefabs
+        CreateMapObject map = TestScene.Create<CreateMapObject>();
+        for (int i = 0; i < 50; i++)
+        {
+            // at 95 the next hundred is drawn while 99, already a box, is still ahead
+            var eggs = new List<int> { 99 };
+            var boxes = new List<int> { 99 };
+            TestScene.Set(map, "m_PlayerCurrentHeight", 95);
+            TestScene.Set(map, "m_RandEggHeightToCreated", eggs);
+            TestScene.Set(map, "m_RandRandomBoxHeightToCreated", boxes);
+            typeof(CreateMapObject).GetMethod("CreateEgg", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(map, new object[] { 0f });
+            Assert.Equal(99, boxes[0]);
+            Assert.All(boxes.GetRange(1, boxes.Count - 1), height => Assert.InRange(height, 100, 199));
+            Assert.Equal(boxes.Distinct().OrderBy(height => height), boxes);
+            Assert.Subset(new HashSet<int>(eggs), new HashSet<int>(boxes));
+        }
+    }
+
+    // A mover as the player's is, sent back after a hit.
+    class BackwardMover : MoveToPosition
+    {
+        public void Back(System.Action onComplete) { MoveBackward(onComplete); }
+    }
+
+    [Fact]
+    public void ABackwardMoveCallsItsCallbackOnArrival()
+    {
+        TestScene.Boot();
+        BackwardMover mover = TestScene.Make<BackwardMover>();
+        int arrived = 0;
+        mover.Back(() => arrived++);
+        EngineHost.RunFrames(6);
+        Assert.Equal(0, arrived);
+        EngineHost.RunFrames(10);
+        Assert.Equal(1, arrived);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void AFlowerCrashDuringAHitKillsThePlayerWhenTheHitEnds()
+    {
+        TestScene.Boot();
+        BuildInGame();
+        BuffManager buffs = TestScene.Create<BuffManager>();
+        TestScene.Set(buffs, "m_DicGetBuff", new Dictionary<int, GetBuff>());
+        BuffManager.instance = buffs;
+        Player player = TestScene.Create<Player>();
+        player.m_PlayerCharacter = TestScene.Make<Continue>(player.transform);
+        player.m_EggParticleDie = TestScene.Make<ParticleSystem>(player.transform);
+        player.gameObject.SetActive(true);
+        PlayerCollision collision = TestScene.Make<PlayerCollision>(player.m_PlayerCharacter.transform);
+        TestScene.Set(collision, "m_GameManager", GameManager.instance);
+        TestScene.Set(collision, "m_PlayerInfo", m_Player);
+        TestScene.Set(collision, "m_Player", player);
+
+        // Billstar's skill took the block: the hit lasts 0.2 s and shakes no camera.
+        collision.m_IsShake = true;
+        collision.Invoke("EnableIsShake", 0.2f);
+        collision.CrashQueenFlower();
+        Assert.True(GameManager.instance.m_IsGameOver);
+        Assert.False(player.m_EggParticleDie.isPlaying);
+        EngineHost.RunFrames(15);
+        Assert.True(player.m_EggParticleDie.isPlaying);
+        Assert.False(collision.m_IsShake);
         Assert.Empty(EngineHost.Errors);
     }
 }

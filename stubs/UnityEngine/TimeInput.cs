@@ -35,6 +35,7 @@ namespace UnityEngine
     {
         public Vector2 position { get; }
         public TouchPhase phase { get; }
+        public int fingerId { get; }
     }
 
     public enum KeyCode
