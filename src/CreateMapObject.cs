@@ -36,7 +36,7 @@ public class CreateMapObject : MonoBehaviour
     private List<ShowHeight> m_ShowHeightList;
     private List<Text> m_ShowHeightTextList;
     private List<int> m_RandCoinHeightToCreated, m_RandEggHeightToCreated, m_RandRandomBoxHeightToCreated;
-    private int[] m_PosXToCreated, m_Test;
+    private int[] m_PosXToCreated, m_RowsWithoutBlock;
     private float m_HeightToCreated;
     private float m_LastCreatedHeight_MapObject, m_LastCreatedHeight_ShowHeight;
     private int m_TestCoin, m_TestDia, m_TestEgg, m_TestRandomBox;
@@ -45,7 +45,7 @@ public class CreateMapObject : MonoBehaviour
     {
         m_Tr = GetComponent<Transform>();
         m_PosXToCreated = new int[] { -60, 0, 60 };
-        m_Test = new int[3];
+        m_RowsWithoutBlock = new int[3];
 
         PreparingBlock();
         PreparingShowHeight();
@@ -175,10 +175,10 @@ public class CreateMapObject : MonoBehaviour
 
         for (int i = 0; i < m_Block.pool.listObj.Count; i++)
         {
-            Block temp = m_Block.pool.listObj[i].GetComponent<Block>();
-            m_BlockList.Add(temp);
-            BlockMove temp2 = m_Block.pool.listObj[i].GetComponent<BlockMove>();
-            m_BlockMoveList.Add(temp2);
+            Block block = m_Block.pool.listObj[i].GetComponent<Block>();
+            m_BlockList.Add(block);
+            BlockMove blockMove = m_Block.pool.listObj[i].GetComponent<BlockMove>();
+            m_BlockMoveList.Add(blockMove);
         }
     }
 
@@ -193,10 +193,10 @@ public class CreateMapObject : MonoBehaviour
 
         for (int i = 0; i < m_ShowHeightPool.listObj.Count; i++)
         {
-            ShowHeight temp = m_ShowHeightPool.listObj[i].GetComponent<ShowHeight>();
-            m_ShowHeightList.Add(temp);
-            Text temp2 = m_ShowHeightPool.listObj[i].GetComponentInChildren<Text>();
-            m_ShowHeightTextList.Add(temp2);
+            ShowHeight showHeight = m_ShowHeightPool.listObj[i].GetComponent<ShowHeight>();
+            m_ShowHeightList.Add(showHeight);
+            Text heightText = m_ShowHeightPool.listObj[i].GetComponentInChildren<Text>();
+            m_ShowHeightTextList.Add(heightText);
         }
     }
 
@@ -210,8 +210,8 @@ public class CreateMapObject : MonoBehaviour
 
         for (int i = 0; i < m_Coin.pool.listObj.Count; i++)
         {
-            Coin temp = m_Coin.pool.listObj[i].GetComponent<Coin>();
-            m_CoinList.Add(temp);
+            Coin coin = m_Coin.pool.listObj[i].GetComponent<Coin>();
+            m_CoinList.Add(coin);
         }
     }
 
@@ -225,8 +225,8 @@ public class CreateMapObject : MonoBehaviour
 
         for (int i = 0; i < m_Egg.pool.listObj.Count; i++)
         {
-            Egg temp = m_Egg.pool.listObj[i].GetComponent<Egg>();
-            m_EggList.Add(temp);
+            Egg egg = m_Egg.pool.listObj[i].GetComponent<Egg>();
+            m_EggList.Add(egg);
         }
     }
 
@@ -240,8 +240,8 @@ public class CreateMapObject : MonoBehaviour
 
         for (int i = 0; i < m_Dia.pool.listObj.Count; i++)
         {
-            Dia temp = m_Dia.pool.listObj[i].GetComponent<Dia>();
-            m_DiaList.Add(temp);
+            Dia dia = m_Dia.pool.listObj[i].GetComponent<Dia>();
+            m_DiaList.Add(dia);
         }
     }
 
@@ -255,8 +255,8 @@ public class CreateMapObject : MonoBehaviour
 
         for (int i = 0; i < m_RandomBox.pool.listObj.Count; i++)
         {
-            RandomBox temp = m_RandomBox.pool.listObj[i].GetComponent<RandomBox>();
-            m_RandomBoxList.Add(temp);
+            RandomBox randomBox = m_RandomBox.pool.listObj[i].GetComponent<RandomBox>();
+            m_RandomBoxList.Add(randomBox);
         }
     }
 
@@ -336,58 +336,58 @@ public class CreateMapObject : MonoBehaviour
         System.Array.Sort(m_PosXToCreated);
         m_HeightToCreated = height;
         m_PlayerCurrentHeight = playerCurrentHeight;
-        List<int> temp = new List<int>(m_PosXToCreated);
+        List<int> lanes = new List<int>(m_PosXToCreated);
 
         // Shuffles the three lanes: slot 0 gets the block, slot 1 the coin, slot 2 the egg, so the
         // three never share a lane.
         for (int i = 0; i < 3; i++)
         {
-            int rand = Random.Range(0, temp.Count);
-            // Only the block lane is tracked; each counter in m_Test counts how many rows in a row
-            // its lane had no block.
+            int rand = Random.Range(0, lanes.Count);
+            // Only the block lane is tracked; each counter in m_RowsWithoutBlock counts how many rows
+            // in a row its lane had no block.
             if (i.CompareTo(0) == 0)
             {
-                switch (temp[rand])
+                switch (lanes[rand])
                 {
                     case -60:
                         {
-                            m_Test[0] = 0;
-                            m_Test[1] += 1;
-                            m_Test[2] += 1;
+                            m_RowsWithoutBlock[0] = 0;
+                            m_RowsWithoutBlock[1] += 1;
+                            m_RowsWithoutBlock[2] += 1;
                         }
                         break;
                     case 0:
                         {
-                            m_Test[0] += 1;
-                            m_Test[1] = 0;
-                            m_Test[2] += 1;
+                            m_RowsWithoutBlock[0] += 1;
+                            m_RowsWithoutBlock[1] = 0;
+                            m_RowsWithoutBlock[2] += 1;
                         }
                         break;
                     case 60:
                         {
-                            m_Test[0] += 1;
-                            m_Test[1] += 1;
-                            m_Test[2] = 0;
+                            m_RowsWithoutBlock[0] += 1;
+                            m_RowsWithoutBlock[1] += 1;
+                            m_RowsWithoutBlock[2] = 0;
                         }
                         break;
                 }
 
                 // When a lane has gone 10 rows without a block, it is forced; on the first row
-                // temp is still sorted, so index j is lane j.
-                for (int j = 0; j < m_Test.Length; j++)
+                // lanes is still sorted, so index j is lane j.
+                for (int j = 0; j < m_RowsWithoutBlock.Length; j++)
                 {
-                    if (m_Test[j] >= 10)
+                    if (m_RowsWithoutBlock[j] >= 10)
                     {
                         rand = j;
-                        m_Test[j] = 0;
+                        m_RowsWithoutBlock[j] = 0;
                         break;
                     }
                 }
             }
 
-            m_PosXToCreated[i] = temp[rand];
+            m_PosXToCreated[i] = lanes[rand];
             // Removes the lane just taken so the next slot draws from the remaining ones.
-            temp.Remove(temp[rand]);
+            lanes.Remove(lanes[rand]);
         }
 
         CreateBlock(m_PosXToCreated[0]);
@@ -411,14 +411,14 @@ public class CreateMapObject : MonoBehaviour
         if (poolIndex >= m_Block.count)
         {
             m_Block.count += 1;
-            Block temp = m_Block.pool.listObj[poolIndex].GetComponent<Block>();
+            Block block = m_Block.pool.listObj[poolIndex].GetComponent<Block>();
 
-            if (!m_BlockList.Contains(temp))
+            if (!m_BlockList.Contains(block))
             {
-                m_BlockList.Add(temp);
+                m_BlockList.Add(block);
                 m_BlockList[poolIndex].StartInGame(poolIndex);
-                BlockMove temp2 = m_Block.pool.listObj[poolIndex].GetComponent<BlockMove>();
-                m_BlockMoveList.Add(temp2);
+                BlockMove blockMove = m_Block.pool.listObj[poolIndex].GetComponent<BlockMove>();
+                m_BlockMoveList.Add(blockMove);
                 m_BlockMoveList[poolIndex].StartInGame(poolIndex);
             }
         }
@@ -428,9 +428,9 @@ public class CreateMapObject : MonoBehaviour
     {
         // The search uses a distance under 1 unit; if the match lies exactly at (0, 0), or nothing
         // matches, null is returned.
-        Vector2 pos2 = m_Block.position.Where(x => Vector2.Distance(x.Value, pos) < 1.0f).FirstOrDefault().Value;
+        Vector2 resultPos = m_Block.position.Where(x => Vector2.Distance(x.Value, pos) < 1.0f).FirstOrDefault().Value;
 
-        if (pos2 != Vector2.zero)
+        if (resultPos != Vector2.zero)
         {
             // The same filter is run again to get the key, so the first match found both times is
             // the one returned.
@@ -495,11 +495,11 @@ public class CreateMapObject : MonoBehaviour
                 if (poolIndex >= m_Dia.count)
                 {
                     m_Dia.count += 1;
-                    Dia temp = m_Dia.pool.listObj[poolIndex].GetComponent<Dia>();
+                    Dia dia = m_Dia.pool.listObj[poolIndex].GetComponent<Dia>();
 
-                    if (!m_DiaList.Contains(temp))
+                    if (!m_DiaList.Contains(dia))
                     {
-                        m_DiaList.Add(temp);
+                        m_DiaList.Add(dia);
                         m_DiaList[poolIndex].StartInGame(poolIndex);
                     }
                 }
@@ -512,11 +512,11 @@ public class CreateMapObject : MonoBehaviour
                 if (poolIndex >= m_Coin.count)
                 {
                     m_Coin.count += 1;
-                    Coin temp = m_Coin.pool.listObj[poolIndex].GetComponent<Coin>();
+                    Coin coin = m_Coin.pool.listObj[poolIndex].GetComponent<Coin>();
 
-                    if (!m_CoinList.Contains(temp))
+                    if (!m_CoinList.Contains(coin))
                     {
-                        m_CoinList.Add(temp);
+                        m_CoinList.Add(coin);
                         m_CoinList[poolIndex].StartInGame(poolIndex);
                     }
                 }
@@ -585,26 +585,26 @@ public class CreateMapObject : MonoBehaviour
     private void CreateEgg(float posX)
     {
         int poolIndex;
-        int startDistance = 10, randomDistance;
+        int baseEggCount = 10, randomBoxCount;
 
         if (m_PlayerCurrentHeight.CompareTo(0) == 0)
         {
-            randomDistance = Random.Range(2, 4);
+            randomBoxCount = Random.Range(2, 4);
             // At the start the lists are replaced rather than extended: 12 or 13 heights in 3..99,
             // of which 2 or 3 become random boxes.
-            m_RandEggHeightToCreated = GetHeightToCreateRandomItems(m_PlayerCurrentHeight, startDistance + randomDistance);
-            m_RandRandomBoxHeightToCreated = GetHeightToCreateRandomItems(m_RandEggHeightToCreated, randomDistance);
+            m_RandEggHeightToCreated = GetHeightToCreateRandomItems(m_PlayerCurrentHeight, baseEggCount + randomBoxCount);
+            m_RandRandomBoxHeightToCreated = GetHeightToCreateRandomItems(m_RandEggHeightToCreated, randomBoxCount);
         }
 
         if ((m_PlayerCurrentHeight + 5) % 100 == 0)
         {
-            randomDistance = Random.Range(2, 4);
+            randomBoxCount = Random.Range(2, 4);
             m_HundredUnit = m_PlayerCurrentHeight + 5;
             // Each new band adds 12 or 13 egg heights; box heights are drawn from the new band
             // only, so the pending box list stays sorted and free of repeats.
-            List<int> bandEggHeights = GetHeightToCreateRandomItems(m_HundredUnit, startDistance + randomDistance);
+            List<int> bandEggHeights = GetHeightToCreateRandomItems(m_HundredUnit, baseEggCount + randomBoxCount);
             m_RandEggHeightToCreated.AddRange(bandEggHeights);
-            m_RandRandomBoxHeightToCreated.AddRange(GetHeightToCreateRandomItems(bandEggHeights, randomDistance));
+            m_RandRandomBoxHeightToCreated.AddRange(GetHeightToCreateRandomItems(bandEggHeights, randomBoxCount));
         }
 
         if (m_PlayerCurrentHeight == 1000)
@@ -631,11 +631,11 @@ public class CreateMapObject : MonoBehaviour
                 if (poolIndex >= m_RandomBox.count)
                 {
                     m_RandomBox.count += 1;
-                    RandomBox temp = m_RandomBox.pool.listObj[poolIndex].GetComponent<RandomBox>();
+                    RandomBox randomBox = m_RandomBox.pool.listObj[poolIndex].GetComponent<RandomBox>();
 
-                    if (!m_RandomBoxList.Contains(temp))
+                    if (!m_RandomBoxList.Contains(randomBox))
                     {
-                        m_RandomBoxList.Add(temp);
+                        m_RandomBoxList.Add(randomBox);
                         m_RandomBoxList[poolIndex].StartInGame(poolIndex);
                     }
                 }
@@ -651,11 +651,11 @@ public class CreateMapObject : MonoBehaviour
                 if (poolIndex >= m_Egg.count)
                 {
                     m_Egg.count += 1;
-                    Egg temp = m_Egg.pool.listObj[poolIndex].GetComponent<Egg>();
+                    Egg egg = m_Egg.pool.listObj[poolIndex].GetComponent<Egg>();
 
-                    if (!m_EggList.Contains(temp))
+                    if (!m_EggList.Contains(egg))
                     {
-                        m_EggList.Add(temp);
+                        m_EggList.Add(egg);
                         m_EggList[poolIndex].StartInGame(poolIndex);
                     }
                 }
@@ -733,17 +733,17 @@ public class CreateMapObject : MonoBehaviour
 
         for (int i = 0; i < count; i++)
         {
-            int temp = Random.Range(currentHeight, heightLimit);
-            list.Add(temp);
+            int height = Random.Range(currentHeight, heightLimit);
+            list.Add(height);
 
             // A duplicate height is removed and the iteration repeated, so the result holds count
             // distinct heights; count must not exceed the width of the range or this never ends.
             for (int j = 0; j < i; j++)
             {
-                if (list[j].CompareTo(temp) == 0)
+                if (list[j].CompareTo(height) == 0)
                 {
                     i--;
-                    list.Remove(temp);
+                    list.Remove(height);
                     break;
                 }
             }
@@ -764,16 +764,16 @@ public class CreateMapObject : MonoBehaviour
         
         for (int i = 0; i < count; i++)
         {
-            int temp = Random.Range(0, list.Count);
+            int randomIndex = Random.Range(0, list.Count);
 
             // Repeats the draw instead of adding, so every chosen height appears once.
-            if (resultList.Contains(list[temp]))
+            if (resultList.Contains(list[randomIndex]))
             {
                 i--;
             }
             else
             {
-                resultList.Add(list[temp]);
+                resultList.Add(list[randomIndex]);
             }
         }
 
@@ -794,14 +794,14 @@ public class CreateMapObject : MonoBehaviour
         if (poolIndex >= m_ShowHeightCount)
         {
             m_ShowHeightCount += 1;
-            ShowHeight temp = m_ShowHeightPool.listObj[poolIndex].GetComponent<ShowHeight>();
+            ShowHeight showHeight = m_ShowHeightPool.listObj[poolIndex].GetComponent<ShowHeight>();
 
-            if (!m_ShowHeightList.Contains(temp))
+            if (!m_ShowHeightList.Contains(showHeight))
             {
-                m_ShowHeightList.Add(temp);
+                m_ShowHeightList.Add(showHeight);
                 m_ShowHeightList[poolIndex].StartInGame();
-                Text temp2 = m_ShowHeightPool.listObj[poolIndex].GetComponentInChildren<Text>();
-                m_ShowHeightTextList.Add(temp2);
+                Text heightText = m_ShowHeightPool.listObj[poolIndex].GetComponentInChildren<Text>();
+                m_ShowHeightTextList.Add(heightText);
             }
         }
 
