@@ -28,9 +28,9 @@ public class BuffManager : Singleton<BuffManager>
         // would throw KeyNotFoundException.
         for(int i=1; i<4; i++)
         {
-            var temp = Resources.Load("Prefabs/MapObjects/Buff") as GameObject;
+            var buffPrefab = Resources.Load("Prefabs/MapObjects/Buff") as GameObject;
 
-            var buff = Instantiate(temp, transform).GetComponent<GetBuff>();
+            var buff = Instantiate(buffPrefab, transform).GetComponent<GetBuff>();
             m_DicGetBuff.Add(i, buff);
             m_DicGetBuff[i].StartInGame();
             m_DicGetBuff[i].Initialize();

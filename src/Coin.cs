@@ -110,9 +110,9 @@ public class Coin : MapObjects {
         // The shot effect appears in the UI at this coin's x with a fixed y of -75, then flies to
         // the coin icon in the top bar.
         int index = m_CreateMapObject.m_CoinShotPool.UseObject(m_InGameUITr, new Vector2(m_Tr.localPosition.x, -75));
-        ObjectShot obj = m_CreateMapObject.m_CoinShotPool.listObj[index].GetComponent<ObjectShot>();
+        ObjectShot coinShot = m_CreateMapObject.m_CoinShotPool.listObj[index].GetComponent<ObjectShot>();
 
-        obj.StartCoinShotEffect(m_InGameUIManager.GetTopBarPanel().m_CoinIconRect.position);
+        coinShot.StartCoinShotEffect(m_InGameUIManager.GetTopBarPanel().m_CoinIconRect.position);
     }
 
     // 스킬 - 코인 흡수

@@ -48,10 +48,10 @@ public class MapController : MoveToPosition
 
     private void UpdatePosition()
     {
-        Vector2 viewPortPoint = Camera.main.WorldToScreenPoint(m_Tr.position);
+        Vector2 screenPoint = Camera.main.WorldToScreenPoint(m_Tr.position);
         // Below -pixelHeight in screen space means one full screen under the bottom; moving up by
         // 1800 loops the strip.
-        if (viewPortPoint.y < -Camera.main.pixelHeight)
+        if (screenPoint.y < -Camera.main.pixelHeight)
         {
             m_Tr.localPosition = new Vector2(m_Tr.localPosition.x, m_Tr.localPosition.y + 1800f);
         }

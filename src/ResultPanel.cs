@@ -115,9 +115,9 @@ public class ResultPanel : InputManager
 
         // The ad button appears only when the run earned at least one coin, counting both
         // picked-up coins and coins from score.
-        int testEggConvertCoin = m_PlayerInfo.GetGameCoin() + ConvertScoreToCoins();
+        int earnedCoins = m_PlayerInfo.GetGameCoin() + ConvertScoreToCoins();
 
-        if (testEggConvertCoin > 0)
+        if (earnedCoins > 0)
         {
             Utility.Activate(m_ShowAdsButton.gameObject, true);
         }
@@ -180,7 +180,7 @@ public class ResultPanel : InputManager
 
     private void SetElevatorSlot(RectTransform rect)
     {
-        DataElevator m_Elevator = m_DataManager.FindElevatorData(m_DataManager.GetCurrentlyElevator);
+        DataElevator elevator = m_DataManager.FindElevatorData(m_DataManager.GetCurrentlyElevator);
         Vector2 hardSize;
         Vector2 hardSetSize;
 
@@ -193,7 +193,7 @@ public class ResultPanel : InputManager
 
         #region Set Icon
         Image image = rect.GetComponent<Image>();
-        image.sprite = (Sprite)Resources.Load(m_Elevator.settingResources, typeof(Sprite));
+        image.sprite = (Sprite)Resources.Load(elevator.settingResources, typeof(Sprite));
 
 
         hardSize = image.sprite.rect.size;
@@ -204,7 +204,7 @@ public class ResultPanel : InputManager
 
         #region Set NameImage
         Image nameImage = m_ElevatorName.GetComponent<Image>();
-        nameImage.sprite = (Sprite)Resources.Load(m_Elevator.nameResources_Result, typeof(Sprite));
+        nameImage.sprite = (Sprite)Resources.Load(elevator.nameResources_Result, typeof(Sprite));
 
         hardSize = nameImage.sprite.rect.size;
         hardSetSize = new Vector2(Utility.GetPercentOfTotalValue(hardSize.x, m_SetSizePercent.x), Utility.GetPercentOfTotalValue(hardSize.y, m_SetSizePercent.y));
@@ -215,7 +215,7 @@ public class ResultPanel : InputManager
 
     private void SetCharacterSlot()
     {
-        DataCharacter m_Character = m_DataManager.FindCharacterData(m_DataManager.GetCurrentlyCharacter);
+        DataCharacter character = m_DataManager.FindCharacterData(m_DataManager.GetCurrentlyCharacter);
         Vector2 hardSize;
         Vector2 hardSetSize;
         
@@ -226,8 +226,8 @@ public class ResultPanel : InputManager
 
         #region Set Icon
         Image nameImage = m_CharacterName.GetComponent<Image>();
-        m_CharacterIcon.sprite = (Sprite)Resources.Load(m_Character.objectResources, typeof(Sprite));
-        nameImage.sprite = (Sprite)Resources.Load(m_Character.GetNameResources, typeof(Sprite));
+        m_CharacterIcon.sprite = (Sprite)Resources.Load(character.objectResources, typeof(Sprite));
+        nameImage.sprite = (Sprite)Resources.Load(character.GetNameResources, typeof(Sprite));
 
         hardSize = nameImage.sprite.rect.size;
         hardSetSize = new Vector2(Utility.GetPercentOfTotalValue(hardSize.x,m_SetSizePercent.x), Utility.GetPercentOfTotalValue(hardSize.y, m_SetSizePercent.y));
@@ -241,8 +241,8 @@ public class ResultPanel : InputManager
     /// </summary>
     private void SetElevatorPosition(RectTransform rect)
     {
-        DataElevator m_Elevator = m_DataManager.FindElevatorData(m_DataManager.GetCurrentlyElevator);
-        rect.localPosition = new Vector2(m_Elevator.elevatorSetPos.x, m_Elevator.elevatorSetPos.y);
+        DataElevator elevator = m_DataManager.FindElevatorData(m_DataManager.GetCurrentlyElevator);
+        rect.localPosition = new Vector2(elevator.elevatorSetPos.x, elevator.elevatorSetPos.y);
     }
 
     // 재시도 버튼

@@ -102,7 +102,7 @@ public class SettingItem : MonoBehaviour
         UnityEngine.SceneManagement.SceneManager.activeSceneChanged += OnActiveSceneChanged;
         // This is the unknown image's rect. It is resized below with the same steps as the object
         // image.
-        RectTransform newItemRect                   = m_UnknownImage.rectTransform;
+        RectTransform unknownImageRect              = m_UnknownImage.rectTransform;
         // 데이터 입력
         m_DataElevator              = data;
         Vector2 iconSizeDelta;
@@ -126,13 +126,13 @@ public class SettingItem : MonoBehaviour
         // 미보유 이미지 출력
         m_UnknownImage.sprite       = Resources.Load<Sprite>(m_DataElevator.unknownResources);
         m_UnknownImage.SetNativeSize();
-        iconSizeDelta               = new Vector2(newItemRect.rect.width, newItemRect.rect.height);
-        newItemRect.localPosition   = setPos;
-        Utility.SetStretchAnchorsValue(newItemRect, glg.cellSize.x, glg.cellSize.y);
-        newItemRect.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, iconSizeDelta.x);
-        newItemRect.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, iconSizeDelta.y);
-        newItemRect.offsetMax       = Vector2.zero;
-        newItemRect.offsetMin       = Vector2.zero;
+        iconSizeDelta               = new Vector2(unknownImageRect.rect.width, unknownImageRect.rect.height);
+        unknownImageRect.localPosition = setPos;
+        Utility.SetStretchAnchorsValue(unknownImageRect, glg.cellSize.x, glg.cellSize.y);
+        unknownImageRect.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, iconSizeDelta.x);
+        unknownImageRect.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, iconSizeDelta.y);
+        unknownImageRect.offsetMax  = Vector2.zero;
+        unknownImageRect.offsetMin  = Vector2.zero;
         // 최신 데이터로 업데이트
         DataUpdate();
         // 자신의 인덱스 번호 저장

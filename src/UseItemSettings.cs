@@ -135,7 +135,7 @@ public class UseItemSettings : InputManager
 
         for (int i = 0; i < elevators.Count; i++)
         {
-            DataElevator dataChar 
+            DataElevator dataElevator 
                 = m_DataManager.FindElevatorData(i);
 
             GameObject prefab 
@@ -146,9 +146,9 @@ public class UseItemSettings : InputManager
 
             SettingItem item 
                 = instance.GetComponent<SettingItem>();
-            item.LoadElevatorSettingItem(dataChar, m_OKButton, m_GridLayoutGroup);
+            item.LoadElevatorSettingItem(dataElevator, m_OKButton, m_GridLayoutGroup);
             // SettingItem을 클릭하면 실행됨
-            item.GetComponent<Button>().onClick.AddListener(() => OnClickSettingItem(dataChar.index));
+            item.GetComponent<Button>().onClick.AddListener(() => OnClickSettingItem(dataElevator.index));
         }
     }
 
@@ -159,7 +159,7 @@ public class UseItemSettings : InputManager
 
         for (int i = 0; i < pets.Count; i++)
         {
-            DataPet dataChar
+            DataPet dataPet
                 = m_DataManager.FindPetData(i);
 
             GameObject prefab
@@ -170,9 +170,9 @@ public class UseItemSettings : InputManager
 
             SettingItem item
                 = instance.GetComponent<SettingItem>();
-            item.LoadPetSettingItem(dataChar, m_OKButton);
+            item.LoadPetSettingItem(dataPet, m_OKButton);
             // SettingItem을 클릭하면 실행됨
-            item.GetComponent<Button>().onClick.AddListener(() => OnClickSettingItem(dataChar.index));
+            item.GetComponent<Button>().onClick.AddListener(() => OnClickSettingItem(dataPet.index));
         }
     }
 
