@@ -62,7 +62,7 @@ public class Ambassador : MonoBehaviour
             // The ComingSoon section reads group 2, the same type number that BuyItem uses for
             // pets.
             case "ComingSoon": //もなもな
-                Debug.Log(("Pets"));
+                Debug.Log("Pets");
                 data = m_DataManager.FindETCData(2, rand).GetDescription;
                 break;
             case "Resources": //レズー

@@ -263,8 +263,7 @@ public class DataManager{
         Debug.Log("StringToData : " + str);
         BinaryFormatter bf = new BinaryFormatter();
         MemoryStream stream = new MemoryStream(Convert.FromBase64String(str));
-        DataManager DM = (DataManager)bf.Deserialize(stream);
-        return DM;  // 캐스팅 해서 리턴.
+        return (DataManager)bf.Deserialize(stream);  // 캐스팅 해서 리턴.
     }
 
     public void DataAllLoad()

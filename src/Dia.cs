@@ -8,8 +8,6 @@ public class Dia : MapObjects
 {
     private PlayerInfo m_PlayerInfo;
 
-	public Dia() { }
-
     protected override void Awake()
     {
         base.Awake();

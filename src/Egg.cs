@@ -15,8 +15,6 @@ public class Egg : MapObjects
     private ParticleSystem.MainModule m_EggIn;
     private ParticleSystem m_SmokeIn;
 
-	public Egg() { }
-
     protected override void Awake()
     {
         base.Awake();

@@ -235,7 +235,7 @@ public class InGamePanel : Singleton<InGamePanel>
         for (int i = 0; i < Input.touches.Length; i++)
         {
             Touch touch = Input.GetTouch(i);
-            Ray ray = Camera.main.ScreenPointToRay((Vector2)touch.position);
+            Ray ray = Camera.main.ScreenPointToRay(touch.position);
             if (touch.phase == TouchPhase.Began)
             {
                 if (m_PlayerMove.m_IsCrash != null)

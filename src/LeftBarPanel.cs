@@ -68,13 +68,13 @@ public class LeftBarPanel : MonoBehaviour
     public void ShowIntSkillNum(int intSkillNum, string unit = "")
     {
         // The unit follows the number, so 5 with "x" shows "5x".
-        m_SkillNumText.text = (intSkillNum + unit).ToString();
+        m_SkillNumText.text = intSkillNum + unit;
     }
 
     public void ShowFloatSkillNum(float floatSkillNum, string unit = "")
     {
         // Rounded to one decimal place, so 3.46 with unit "s" shows "3.5s".
-        m_SkillNumText.text = (Math.Round(floatSkillNum, 1) + unit).ToString();
+        m_SkillNumText.text = Math.Round(floatSkillNum, 1) + unit;
     }
 
     public void ShowCombo(int combo)

@@ -7,8 +7,6 @@ public class MapController : MoveToPosition
 {
     private ChangeBackground[] m_ChangeBackgrouns;
 
-	public MapController() { }
-
     protected override void Awake()
     {
         base.Awake();

@@ -28,8 +28,6 @@ public class MapObjects : MonoBehaviour
     public bool m_IsAbsorption;
     protected int m_MyIndex;
 
-	public MapObjects() { }
-
     protected virtual void Awake()
     {
         m_Tr = transform;

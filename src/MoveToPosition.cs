@@ -16,8 +16,6 @@ public class MoveToPosition : iTweenMoveTo
     protected Vector3 m_PrevPos;
     protected Vector3 m_InitPosition;
 
-	public MoveToPosition() { }
-
 	protected virtual void Awake()
 	{
         m_Tr = GetComponent<Transform>();

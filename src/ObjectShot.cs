@@ -5,8 +5,6 @@ using UnityEngine;
 /// </summary>
 public class ObjectShot : MapObjects
 {
-	public ObjectShot() { }
-
     protected override void Awake()
     {
         base.Awake();

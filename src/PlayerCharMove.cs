@@ -135,8 +135,7 @@ public class PlayerCharMove : MoveToPosition
             c = 3f * t * t * smallerT, // t의 2승
             d = t * t * t;
 
-        Vector2 result = a * m_Path[0] + b * m_Path[1] + c * m_Path[2] + d * m_Path[3];
-        return result;
+        return a * m_Path[0] + b * m_Path[1] + c * m_Path[2] + d * m_Path[3];
     }
 
     /*베지어 곡선*/

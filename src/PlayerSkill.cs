@@ -92,14 +92,14 @@ public class PlayerSkill : MonoBehaviour
                 m_LeftBarPanel.m_InitSkillNum = indomitableWillCount.ToString();
                 break;
             case 1:
-                m_AbsorptionTime = float.Parse(m_CurrentCharacter.GetSkillLevel.ToString());
+                m_AbsorptionTime = m_CurrentCharacter.GetSkillLevel;
                 currentAbsorptionTime = m_AbsorptionTime;
-                m_LeftBarPanel.m_InitSkillNum = (currentAbsorptionTime + "s").ToString();
+                m_LeftBarPanel.m_InitSkillNum = currentAbsorptionTime + "s";
                 break;
             case 2:
                 // Each skill level adds 25 percent, so level 2 gives 50 percent.
-                bigWalletProbability = 25 * int.Parse(m_CurrentCharacter.GetSkillLevel.ToString());
-                m_LeftBarPanel.m_InitSkillNum = (bigWalletProbability + "%").ToString();
+                bigWalletProbability = 25 * m_CurrentCharacter.GetSkillLevel;
+                m_LeftBarPanel.m_InitSkillNum = bigWalletProbability + "%";
                 break;
             case 3:
                 destroyBlockCount = m_CurrentCharacter.GetSkillLevel;

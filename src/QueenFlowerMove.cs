@@ -41,8 +41,6 @@ public class QueenFlowerMove : MoveToPosition
         set { m_MoveSpeed = value; }
     }
 
-	public QueenFlowerMove() { }
-
     protected override void Awake()
     {
         base.Awake();

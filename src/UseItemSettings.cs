@@ -235,7 +235,7 @@ public class UseItemSettings : InputManager
     {
         // The scroll view takes 80% of the parent width, with height in a 684:432 ratio. For a
         // parent 1000 wide: 800 by about 505.
-        float width         = (((RectTransform)m_ScrollViewRect.parent).GetComponent<RectTransform>().rect.width / 100) * 80; // 80%
+        float width         = (m_ScrollViewRect.parent.GetComponent<RectTransform>().rect.width / 100) * 80; // 80%
         float height        = (width /100) * 63.13f; // 684 : 432
         m_ScrollViewRect.sizeDelta     = new Vector2(width, height);
 

@@ -27,8 +27,7 @@ public class ValueOverTime : MonoBehaviour
         {
             FileStream file = new FileStream(path, FileMode.Open, FileAccess.Read);
             StreamReader sr = new StreamReader(file);
-            string str = null;
-            str = sr.ReadLine();
+            string str = sr.ReadLine();
             sr.Close();
             file.Close();
             return str;
