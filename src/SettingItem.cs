@@ -208,9 +208,9 @@ public class SettingItem : MonoBehaviour
         bool isSoldOut =    false;
         if(m_DataCharacter != null)
         {
-            // Type 4 items skip the shop lookup, so their unknown, select and new state is left as
+            // Staff items skip the shop lookup, so their unknown, select and new state is left as
             // it is.
-            if (m_DataCharacter.type.CompareTo(4) != 0)
+            if (m_DataCharacter.type.CompareTo((int)Define.Type.Staff) != 0)
             {
                 isSoldOut           = m_DataManager.FindShopData(m_DataCharacter.type, m_DataCharacter.UID).isSoldOut;
                 Utility.Activate(m_Unknown, !isSoldOut);    // 보유하면 비활성화
@@ -224,7 +224,7 @@ public class SettingItem : MonoBehaviour
         
         if(m_DataElevator != null)
         {
-            if (m_DataElevator.type.CompareTo(4) != 0)
+            if (m_DataElevator.type.CompareTo((int)Define.Type.Staff) != 0)
             {
                 isSoldOut           = m_DataManager.FindShopData(m_DataElevator.type, m_DataElevator.index).isSoldOut;
                 Utility.Activate(m_Unknown, !isSoldOut);    // 보유하면 비활성화

@@ -52,7 +52,7 @@ public class TutorialManager : InputManager {
         for (int i = 0; i < m_Tutorials.Length; i++) {
             Utility.Activate(m_Tutorials[i].gameObject, false);
         }
-        m_CurrentIndex = 0;
+        m_CurrentIndex = m_FirstIndex;
         Utility.Activate(m_Tutorials[m_CurrentIndex].gameObject, true);
         // The quit handler is assigned only once, so repeated openings do not replace it.
         if (m_EscapeDelegate == null) {
